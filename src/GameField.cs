@@ -32,6 +32,7 @@ public class GameField : MonoBehaviour {
 	float dobleTouchStartDist = 0.0f;
 	float clickStartTime = 0.0f;
 	public float cellSize = 5;
+	public static float sizeCell { get { return inst.cellSize; } }
 	public int fieldSize = 25;
 	float costBlock5x5 = 1000.0f;
 	bool enableGenerationMarks = true;
