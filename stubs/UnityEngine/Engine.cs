@@ -45,15 +45,16 @@ namespace UnityEngine {
         public static void Quit() { quitting = true; }
     }
 
-    // Kept in a file of key=value lines, read at the first use and written on quit.
+    // Kept in a file of key=value lines (at path, which tests set), read at the first use and written on quit.
     public static class PlayerPrefs {
         public static string path = "PlayerPrefs.txt";
         static Dictionary<string, int> values;
+        static string readFrom;
 
         static Dictionary<string, int> Values {
             get {
-                if (values == null)
-                    values = File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1])) : new Dictionary<string, int>();
+                if (values == null || readFrom != path)
+                    (readFrom, values) = (path, File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1])) : new Dictionary<string, int>());
                 return values;
             }
         }
