@@ -153,7 +153,8 @@ public class Program {
         PlayerLoop.Frame(0);
     }
 
-    // Runs one typed command and returns the screen, or one line saying why nothing was done.
+    // Runs one typed command and returns the screen, or one line saying why nothing was done. Holding the mouse,
+    // the fingers or the axes takes no time; the other commands play one frame, or as many as they wait.
     public static string Command(string line) {
         string[] words = line.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0 || !arguments.ContainsKey(words[0]))
@@ -183,7 +184,7 @@ public class Program {
                 return PlayerLoop.Screen();
             case "mouse":
                 Input.mousePosition = new Vector3(n[1], n[2], 0);
-                break;
+                return PlayerLoop.Screen();
             case "scroll":
                 Input.mouseScrollDelta = new Vector2(0, n[1]);
                 PlayerLoop.Frame(0.05f);
@@ -194,11 +195,11 @@ public class Program {
                 break;
             case "release":
                 Input.touches = new Touch[0];
-                break;
+                return PlayerLoop.Screen();
             case "axis":
                 CrossPlatformInputManager.SetAxis("Horizontal", n[1]);
                 CrossPlatformInputManager.SetAxis("Vertical", n[2]);
-                break;
+                return PlayerLoop.Screen();
             case "quit":
                 Application.Quit();
                 break;

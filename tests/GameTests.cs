@@ -220,13 +220,11 @@ public class GameTests : IDisposable {
         Assert.Contains("money: 2000", screen);
         Assert.Contains("food: 90", screen);
         Assert.Contains("loyalty: 3", screen);
-        int progress;
-        AchievementsManager.Progress.TryGetValue("id1", out progress);
         GameResources.inst.Money = 999999;
-        Assert.Contains("money: 999999", Play("wait 0.05"));
-        Assert.Equal(progress, AchievementsManager.Progress.TryGetValue("id1", out int p) ? p : 0);
+        Assert.Contains("shop panel: gold 999999", Play("press shop"));
+        Assert.DoesNotContain("id1", Play("press shop", "press shop"));
         GameResources.inst.Money = 1000000;
-        Assert.Equal(progress + 1, AchievementsManager.Progress["id1"]);
+        Assert.Contains("shop panel: gold 1000000, id1 1", Play("press shop", "press shop"));
     }
 
     [Fact]
