@@ -6,10 +6,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public static class AchievementsManager {
-    static readonly Dictionary<string, int> progress = new Dictionary<string, int>();
+    internal static readonly Dictionary<string, int> progress = new Dictionary<string, int>();
 
     public static int CurrentGold { get; private set; }
-    public static IDictionary<string, int> Progress { get { return progress; } }
 
     public static void AddGold(int value) { CurrentGold += value; }
     public static void RemoveGold(int value) { CurrentGold -= value; }
@@ -27,7 +26,7 @@ public class AchievementsUI : MonoBehaviour {
     // Shows the shop panel with the gold and the achievements' progress; pressed again, hides it.
     public void ShopButton_OnClick() {
         bool show = !shopPanel.gameObject.activeSelf;
-        shopPanel.text = "gold " + AchievementsManager.CurrentGold + string.Concat(AchievementsManager.Progress.Select(p => ", " + p.Key + " " + p.Value));
+        shopPanel.text = "gold " + AchievementsManager.CurrentGold + string.Concat(AchievementsManager.progress.Select(p => ", " + p.Key + " " + p.Value));
         shopPanel.gameObject.SetActive(show);
     }
 }
