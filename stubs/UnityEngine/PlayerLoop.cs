@@ -22,8 +22,9 @@ namespace UnityEngine {
                 if (b.started && b.isActiveAndEnabled && !b.destroyed) MonoBehaviour.Send(b, "Update");
             }
             foreach (var b in Behaviours()) b.RunInvokes();
-            foreach (var d in destroyQueue.Where(d => d.time <= Time.time + 1e-4).ToList()) {
-                destroyQueue.Remove(d);
+            var due = destroyQueue.Where(d => d.time <= Time.time + 1e-4).ToList();
+            destroyQueue.RemoveAll(d => d.time <= Time.time + 1e-4);
+            foreach (var d in due) {
                 if (d.obj is GameObject go) go.DestroyNow();
                 else if (d.obj is Component c) { c.DestroyNow(); c.gameObject.components.Remove(c); }
             }
