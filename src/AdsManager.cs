@@ -6,14 +6,14 @@ public class AdsManager : MonoBehaviour
 {
     public static AdsManager Instance { get; set; }
 
-    public string AdbuddizIdANDROID;
-    public string AdbuddizIdIOS;
-    public string AdMobBannerIdANDROID;
-    public string AdMobInterstitialIdANDROID;
-    public string AdMobBannerIdIOS;
-    public string AdMobInterstitialIdIOS;
-    public string UnityAdsIdANDROID;
-    public string UnityAdsIdIOS;
+    public string AdbuddizIdANDROID = "YOUR_ADBUDDIZ_ANDROID_PUBLISHER_KEY";
+    public string AdbuddizIdIOS = "YOUR_ADBUDDIZ_IOS_PUBLISHER_KEY";
+    public string AdMobBannerIdANDROID = "YOUR_ADMOB_ANDROID_BANNER_UNIT_ID";
+    public string AdMobInterstitialIdANDROID = "YOUR_ADMOB_ANDROID_INTERSTITIAL_UNIT_ID";
+    public string AdMobBannerIdIOS = "YOUR_ADMOB_IOS_BANNER_UNIT_ID";
+    public string AdMobInterstitialIdIOS = "YOUR_ADMOB_IOS_INTERSTITIAL_UNIT_ID";
+    public string UnityAdsIdANDROID = "YOUR_UNITY_ADS_ANDROID_GAME_ID";
+    public string UnityAdsIdIOS = "YOUR_UNITY_ADS_IOS_GAME_ID";
 
     public bool showAds = true;
 
@@ -45,15 +45,6 @@ public class AdsManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        AdbuddizIdANDROID = "YOUR_ADBUDDIZ_ANDROID_PUBLISHER_KEY";
-        UnityAdsIdANDROID = "YOUR_UNITY_ADS_ANDROID_GAME_ID";
-        AdMobBannerIdANDROID = "YOUR_ADMOB_ANDROID_BANNER_UNIT_ID";
-        AdMobInterstitialIdANDROID = "YOUR_ADMOB_ANDROID_INTERSTITIAL_UNIT_ID";
-        AdbuddizIdIOS = "YOUR_ADBUDDIZ_IOS_PUBLISHER_KEY";
-        UnityAdsIdIOS = "YOUR_UNITY_ADS_IOS_GAME_ID";
-        AdMobBannerIdIOS = "YOUR_ADMOB_IOS_BANNER_UNIT_ID";
-        AdMobInterstitialIdIOS = "YOUR_ADMOB_IOS_INTERSTITIAL_UNIT_ID";
-
         showAds = true;
         enabled = true;
 
@@ -77,7 +68,11 @@ public class AdsManager : MonoBehaviour
         AdBuddizBinding.CacheAds();
 
         string unityAdsId = string.Empty;
+#if UNITY_IOS
+        unityAdsId = UnityAdsIdIOS;
+#else
         unityAdsId = UnityAdsIdANDROID;
+#endif
         Advertisement.Initialize(unityAdsId, false);
     }
 
@@ -185,14 +180,22 @@ public class AdsManager : MonoBehaviour
 
     private void RequestAdMobBanner()
     {
+#if UNITY_IOS
+        string adUnitId = AdMobBannerIdIOS;
+#else
         string adUnitId = AdMobBannerIdANDROID;
+#endif
         bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
         bannerView.LoadAd(createAdRequest());
     }
 
     private void RequestAdmobInter()
     {
+#if UNITY_IOS
+        string adUnitId = AdMobInterstitialIdIOS;
+#else
         string adUnitId = AdMobInterstitialIdANDROID;
+#endif
         interstitial = new InterstitialAd(adUnitId);
         interstitial.OnAdClosed += HandleInterstitialClosed;
         interstitial.LoadAd(createAdRequest());

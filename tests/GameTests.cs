@@ -289,6 +289,13 @@ public class GameTests : IDisposable {
             AdsManager.Instance.ShowInterstitial();
             Play("wait 0.05");
             Assert.True(GameField.inst == null);
+            // An ID set in the inspector (before Start) is the one used.
+            var configured = new GameObject("ads");
+            configured.SetActive(false);
+            configured.AddComponent<AdsManager>().AdMobBannerIdANDROID = "configured";
+            configured.SetActive(true);
+            Play("wait 0.05");
+            Assert.Equal("configured", AdsManager.Instance.AdMobBannerIdANDROID);
         } finally {
             Console.SetOut(stdout);
         }
