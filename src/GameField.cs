@@ -157,7 +157,7 @@ public class GameField : MonoBehaviour {
 				                       selectedPref.GetComponent<CellParams>().type)){
 					
 					var pos = new Vector3(i * cellSize, 0, j * cellSize);
-					curCell = (Transform) Instantiate(markOpacityCube, pos, new Quaternion());
+					curCell = Instantiate(markOpacityCube, pos, new Quaternion());
 					combinedMarksList.Add(curCell);
 				}
 			}
@@ -219,7 +219,7 @@ public class GameField : MonoBehaviour {
 			road.gameObject.SetActive(false);
 			counter2++;
 		}
-		combinedRoad = (Transform)Instantiate(
+		combinedRoad = Instantiate(
 			combinedRoadList[0],
 			combinedRoadList[0].position,
 			combinedRoadList[0].rotation);
@@ -246,7 +246,7 @@ public class GameField : MonoBehaviour {
 		}
 		for (int i = 0; i < fieldSize; i += 5) {
 			for (int j = 0; j < fieldSize; j += 5) {
-				var obj = (Transform)Instantiate(cellBloc5x5, new Vector3(i * cellSize + 2 * cellSize, 0, j * cellSize + 2 * cellSize), new Quaternion());
+				var obj = Instantiate(cellBloc5x5, new Vector3(i * cellSize + 2 * cellSize, 0, j * cellSize + 2 * cellSize), new Quaternion());
 				obj.SetParent(transform);
 				for (int k = 0; k < 5; k++) {
 					for (int l = 0; l < 5; l++) {
@@ -394,7 +394,7 @@ public class GameField : MonoBehaviour {
 			Destroy(cells[x, y].gameObject);
 			for (int i = 0; i < 5; i++) {
 				for (int j = 0; j < 5; j++) {
-					cells[x + i, y + j] = (Transform)Instantiate(cellGrass, new Vector3((x + i) * cellSize, 0, (y + j) * cellSize), new Quaternion());
+					cells[x + i, y + j] = Instantiate(cellGrass, new Vector3((x + i) * cellSize, 0, (y + j) * cellSize), new Quaternion());
 					cells[x + i, y + j].SetParent(transform);
 				}
 			}
@@ -425,7 +425,7 @@ public class GameField : MonoBehaviour {
 			Destroy(cells[x, y].gameObject);
 			for (int i = 0; i < 5; i++) {
 				for (int j = 0; j < 5; j++) {
-					cells[x + i, y + j] = (Transform)Instantiate(cellGrass, new Vector3((x + i) * cellSize, 0, (y + j) * cellSize), new Quaternion());
+					cells[x + i, y + j] = Instantiate(cellGrass, new Vector3((x + i) * cellSize, 0, (y + j) * cellSize), new Quaternion());
 					cells[x + i, y + j].SetParent(transform);
 				}
 			}
@@ -443,7 +443,7 @@ public class GameField : MonoBehaviour {
 			for (int i = (int)(pos.x / cellSize); i < (int)(pos.x / cellSize)+sizex; i++) {
 				for (int j = (int)(pos.z / cellSize); j < (int)(pos.z / cellSize)+sizey; j++) {
 					Destroy(cells[i, j].gameObject);
-					cells[i, j] = (Transform)Instantiate(cellGrass, new Vector3((i) * cellSize, 0, (j) * cellSize), new Quaternion());
+					cells[i, j] = Instantiate(cellGrass, new Vector3((i) * cellSize, 0, (j) * cellSize), new Quaternion());
 					cells[i, j].SetParent(transform);
 				}
 			}
@@ -462,7 +462,7 @@ public class GameField : MonoBehaviour {
 					Destroy(cells[i, j].gameObject);
 				}
 			}
-			cells[x, y] = (Transform)Instantiate(curActiveBlock, new Vector3(x * cellSize, 0, y * cellSize), new Quaternion());
+			cells[x, y] = Instantiate(curActiveBlock, new Vector3(x * cellSize, 0, y * cellSize), new Quaternion());
 			cells[x, y].SetParent(transform);
 			for (int i = x; i < x + curActiveBlock.GetComponent<CellParams>().sizeX; i++) {
 				for (int j = y; j < y + curActiveBlock.GetComponent<CellParams>().sizeY; j++) {
@@ -478,7 +478,7 @@ public class GameField : MonoBehaviour {
 						if (i >= 0 && i < fieldSize && j >= 0 && j < fieldSize && cells[i, j].GetComponent<CellParams>().type == blockTypes.grass) {
 							Destroy(cells[i, j].gameObject);
 							
-							cells[i, j] = (Transform)Instantiate(cellRoad, new Vector3(i * cellSize, 0, j * cellSize), new Quaternion());
+							cells[i, j] = Instantiate(cellRoad, new Vector3(i * cellSize, 0, j * cellSize), new Quaternion());
 							cells[i, j].SetParent(transform);
 						}
 					}
@@ -568,7 +568,7 @@ public class GameField : MonoBehaviour {
 		}
 		for (int i = 0; i < fieldSize; i += 5) {
 			for (int j = 0; j < fieldSize; j += 5) {
-				var obj = (Transform)Instantiate(cellBloc5x5, new Vector3(i * cellSize + 2 * cellSize, 0, j * cellSize + 2 * cellSize), new Quaternion());
+				var obj = Instantiate(cellBloc5x5, new Vector3(i * cellSize + 2 * cellSize, 0, j * cellSize + 2 * cellSize), new Quaternion());
 				obj.SetParent(transform);
 				for (int k = 0; k < 5; k++) {
 					for (int l = 0; l < 5; l++) {

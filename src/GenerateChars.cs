@@ -74,7 +74,7 @@ public class GenerateChars : MonoBehaviour {
         }
 
         if (charsList.Count < limit) {
-            charsList.Add((Transform)Instantiate(charsPrefs[UnityEngine.Random.Range(0, charsPrefs.Length)], transform.position, new Quaternion()));
+            charsList.Add(Instantiate(charsPrefs[UnityEngine.Random.Range(0, charsPrefs.Length)], transform.position, new Quaternion()));
             charsList[charsList.Count - 1].position = FindObjectsOfType<GenerateChars>()[UnityEngine.Random.Range(0, FindObjectsOfType<GenerateChars>().Length)].transform.position;
             Destroy(charsList[charsList.Count - 1].gameObject, 100f);
         }

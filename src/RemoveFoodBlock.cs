@@ -14,7 +14,7 @@ public class RemoveFoodBlock : MonoBehaviour {
 
         GameResources.inst.Food -= foodPer10Sec;
 
-        Transform t = (Transform)Instantiate(ShowIconsManager.inst.addResText, transform.position, new Quaternion());
+        Transform t = Instantiate(ShowIconsManager.inst.addResText, transform.position, new Quaternion());
         t.GetComponent<ShowAddResources>().Init(ShowAddResources.ResType.food, -foodPer10Sec, transform.position);
 
         if (GameResources.inst.Food < 0)
