@@ -67,11 +67,10 @@ public class AdsManager : MonoBehaviour
         AdBuddizBinding.RewardedVideo.Fetch();
         AdBuddizBinding.CacheAds();
 
-        string unityAdsId = string.Empty;
 #if UNITY_IOS
-        unityAdsId = UnityAdsIdIOS;
+        string unityAdsId = UnityAdsIdIOS;
 #else
-        unityAdsId = UnityAdsIdANDROID;
+        string unityAdsId = UnityAdsIdANDROID;
 #endif
         Advertisement.Initialize(unityAdsId, false);
     }

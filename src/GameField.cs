@@ -197,7 +197,6 @@ public class GameField : MonoBehaviour {
 		}
 		List<Transform> combinedRoadList = new List<Transform>();
 		Transform curCell = null;
-		Transform[,] cells= this.cells;
 		int width = cells.GetLength (0);
 		int height = cells.GetLength (1); 
 		for (int i = 0; i < width; i++) {

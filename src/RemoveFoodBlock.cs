@@ -21,11 +21,8 @@ public class RemoveFoodBlock : MonoBehaviour {
         {
             GameField.inst.Hungred();
 
-            int x = 0;
-            int y = 0;
-
-            x = (int)(transform.position.x / 5);
-            y = (int)(transform.position.z / 5);
+            int x = (int)(transform.position.x / 5);
+            int y = (int)(transform.position.z / 5);
 
             GameResources.inst.Food += foodPer10Sec * 2;
 
