@@ -14,7 +14,7 @@ public class DescriptionActiveAction : MonoBehaviour {
     public Text money;
     public Text food;
 
-    GameField.blockTypes lastBlType = new GameField.blockTypes();
+    GameField.blockTypes lastBlType = GameField.blockTypes.none;
 
     // Use this for initialization
     void Start() {

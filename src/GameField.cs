@@ -388,8 +388,8 @@ public class GameField : MonoBehaviour {
 					return;
 				}
 			}
-			x = (int)(cells[x,y].position.x/5-2);
-			y = (int)(cells[x,y].position.z/5-2);
+			x = (int)(cells[x,y].position.x/cellSize-2);
+			y = (int)(cells[x,y].position.z/cellSize-2);
 			Destroy(cells[x, y].gameObject);
 			for (int i = 0; i < 5; i++) {
 				for (int j = 0; j < 5; j++) {
@@ -419,8 +419,8 @@ public class GameField : MonoBehaviour {
 				}
 				return;
 			}
-			x = (int)(cells[x,y].position.x/5-2);
-			y = (int)(cells[x,y].position.z/5-2);
+			x = (int)(cells[x,y].position.x/cellSize-2);
+			y = (int)(cells[x,y].position.z/cellSize-2);
 			Destroy(cells[x, y].gameObject);
 			for (int i = 0; i < 5; i++) {
 				for (int j = 0; j < 5; j++) {

@@ -21,8 +21,8 @@ public class RemoveFoodBlock : MonoBehaviour {
         {
             GameField.inst.Hungred();
 
-            int x = (int)(transform.position.x / 5);
-            int y = (int)(transform.position.z / 5);
+            int x = (int)(transform.position.x / GameField.sizeCell);
+            int y = (int)(transform.position.z / GameField.sizeCell);
 
             GameResources.inst.Food += foodPer10Sec * 2;
 
