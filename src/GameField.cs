@@ -373,7 +373,7 @@ public class GameField : MonoBehaviour {
 	}
 	int buyCellX;
 	int buyCellY;
-	void ByCell(){
+	void BuyCell(){
 		int x = buyCellX;
 		int y = buyCellY;
 		if (x < 0 || x >= fieldSize || y < 0 || y >= fieldSize) {
@@ -412,7 +412,7 @@ public class GameField : MonoBehaviour {
 					buyCellX = x;
 					buyCellY= y;
 					byObjectPanel.gameObject.SetActive(true);
-					PanelBuyObject.eventByOk = ByCell;
+					PanelBuyObject.eventBuyOk = BuyCell;
 				}else{
 					NoMoney();
 					return;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class PanelBuyObject : MonoBehaviour
 {
     public delegate void buyOk();
-    public static buyOk eventByOk;
+    public static buyOk eventBuyOk;
 
     // Use this for initialization
     void Start()
@@ -13,7 +13,7 @@ public class PanelBuyObject : MonoBehaviour
 
     public void Buy()
     {
-        eventByOk();
+        eventBuyOk();
 
         gameObject.SetActive(false);
     }
