@@ -54,7 +54,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J1_NewGameOpensTheFirstBlockWithCashRoadsFoodAndRabbit() {
+    public void NewGameOpensTheFirstBlockWithCashRoadsFoodAndRabbit() {
         string screen = NewGame();
         Assert.Equal(".....#", Row(screen, 1, 6));
         Assert.Equal("$====#", Row(screen, 2, 6));
@@ -65,7 +65,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J2_ChoosingATypeShowsItsDescriptionAndMarksWhereItFits() {
+    public void ChoosingATypeShowsItsDescriptionAndMarksWhereItFits() {
         NewGame();
         string screen = Play("press hyens");
         foreach (var line in new[] { "description: [hyens]", "name: Hyenas", "price: 500", "size: 2X2", "money per 10 s: +20", "food per 10 s: -15" })
@@ -86,7 +86,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J3_BuildingPaysAndFillsTheFootprintWithRoadsRound() {
+    public void BuildingPaysAndFillsTheFootprintWithRoadsRound() {
         NewGame();
         string screen = Play("press wolf", "click 0 0", "click 0 0");
         Assert.Contains("money: 1550", screen);
@@ -126,7 +126,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J4_ABlockIsBoughtThroughTheBuyPanel() {
+    public void ABlockIsBoughtThroughTheBuyPanel() {
         NewGame();
         Assert.Contains("buy panel:", Play("click 7 7", "click 7 7"));
         Assert.DoesNotContain("buy panel:", Play("press cancel"));
@@ -148,7 +148,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J5_DestroyModeRefundsTheBuildingAndLeavesGrass() {
+    public void DestroyModeRefundsTheBuildingAndLeavesGrass() {
         NewGame();
         string screen = Play("press destroyMode", "click 4 3", "click 4 3", "click 1 2");
         Assert.Equal(2000 + 200 + 10, Money);
@@ -157,7 +157,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J6_ANewBuildingCountsDownAndIsDoneAfterItsTime() {
+    public void ANewBuildingCountsDownAndIsDoneAfterItsTime() {
         NewGame();
         Play("press food", "click 0 0", "click 0 0");
         var farm = GameField.inst.cells[0, 0].GetComponent<CellParams>();
@@ -168,7 +168,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J7_FarmsAddFoodAndAnimalsEatIt() {
+    public void FarmsAddFoodAndAnimalsEatIt() {
         NewGame();
         string screen = Play("wait 10");
         Assert.Contains("food: 90", screen);
@@ -187,7 +187,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J8_VisitorsComeUpToTheLoyaltyLimitWalkTheRoadsAndLeave() {
+    public void VisitorsComeUpToTheLoyaltyLimitWalkTheRoadsAndLeave() {
         NewGame();
         Assert.Contains("loyalty: 3", Play("wait 15"));
         var first = Visitors().Single();
@@ -201,7 +201,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J9_AnEnclosurePaysForEachVisitorNearIt() {
+    public void AnEnclosurePaysForEachVisitorNearIt() {
         NewGame();
         Play("wait 29.9");
         var visitors = Visitors();
@@ -214,7 +214,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J10_TheHudShowsTheResourcesAndAMillionEarnsId1() {
+    public void TheHudShowsTheResourcesAndAMillionEarnsId1() {
         NewGame();
         string screen = Play("wait 15");
         Assert.Contains("money: 2000", screen);
@@ -228,7 +228,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J11_QuittingSavesTheGameAndTheNextStartLoadsIt() {
+    public void QuittingSavesTheGameAndTheNextStartLoadsIt() {
         NewGame();
         Play("press road", "click 0 0", "click 0 0", "wait 10", "quit");
         Assert.True(File.Exists(prefs));
@@ -240,7 +240,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J12_TheCameraZoomsBetweenItsHeightsAndPansWithinTheField() {
+    public void TheCameraZoomsBetweenItsHeightsAndPansWithinTheField() {
         NewGame();
         Play("scroll -20");
         float top = Camera.main.transform.position.y;
@@ -262,14 +262,14 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void J13_TheShopButtonOpensAndClosesTheShop() {
+    public void TheShopButtonOpensAndClosesTheShop() {
         NewGame();
         Assert.Contains("shop panel: gold 2000", Play("press shop"));
         Assert.DoesNotContain("shop panel", Play("press shop"));
     }
 
     [Fact]
-    public void J14_AdsShowTheBannerRotateInterstitialsRewardOnceAndExitAds() {
+    public void AdsShowTheBannerRotateInterstitialsRewardOnceAndExitAds() {
         var stdout = Console.Out;
         var log = new StringWriter();
         Console.SetOut(log);
