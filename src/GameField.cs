@@ -232,7 +232,7 @@ public class GameField : MonoBehaviour {
 		combinedRoad.localScale = Vector3.one;
 		combinedRoad.GetComponentInChildren<MeshFilter>().transform.position =Vector3.zero;
 		combinedRoad.GetComponentInChildren<MeshFilter>().transform.localScale =Vector3.one;
-		combinedRoad.GetComponentInChildren<MeshFilter>().transform.localEulerAngles =new Vector3(0,0,0);
+		combinedRoad.GetComponentInChildren<MeshFilter>().transform.localEulerAngles =Vector3.zero;
 	}
 	void Awake() {
 		Cursor.lockState = CursorLockMode.Confined;
